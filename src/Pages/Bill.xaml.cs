@@ -2,7 +2,6 @@ using GALLEDEX.Kasse.Models;
 using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Controls;
-using System.Windows.Documents;
 
 namespace GALLEDEX.Kasse.Pages
 {

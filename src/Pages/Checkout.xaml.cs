@@ -1,7 +1,6 @@
 using GALLEDEX.Kasse.Models;
 using System.Windows;
 using System.Windows.Controls;
-using System.Windows.Documents;
 
 namespace GALLEDEX.Kasse.Pages
 {
@@ -30,6 +29,7 @@ namespace GALLEDEX.Kasse.Pages
             // Every new Checkout replaces the shared instance and current user.
             instance = this;
             currentUser = user;
+            switchViewToTables();
         }
 
         public User getCurrentUser { get {return currentUser; } }
