@@ -34,15 +34,15 @@ namespace GALLEDEX.Kasse
             {
                 sumTotal += i.Sum;
 
-                // TaxId 0 adds 19% of the item sum, so a Sum of 10 adds 1.90. Any other TaxId
-                // counts toward the total but adds to neither VAT share.
+                // Sums are gross: TaxId 0 adds the 19% VAT held in the item sum, so a Sum of 10 adds
+                // 1.60. Any other TaxId counts toward the total but adds to neither VAT share.
                 if(i.TaxId == 0)
                 {
-                    sum19 += i.Sum * 0.19f;
+                    sum19 += i.Sum * 0.19f / 1.19f;
                 }
                 if(i.TaxId == 1)
                 {
-                    sum7 += i.Sum * 0.07f;
+                    sum7 += i.Sum * 0.07f / 1.07f;
                 }
             }
 

@@ -230,10 +230,11 @@ namespace GALLEDEX.Kasse
         public bool updateUser(User editUser)
         {
             dbCommand.Parameters.Clear();
-            dbCommand.CommandText = "SELECT name FROM users WHERE name = @name";
+            dbCommand.CommandText = "SELECT name FROM users WHERE name = @name AND id <> @id";
             dbCommand.Parameters.AddWithValue("@name", editUser.UserName);
+            dbCommand.Parameters.AddWithValue("@id", editUser.UserId);
             this.dbReader = dbCommand.ExecuteReader();
-            if (!this.dbReader.HasRows)
+            if (this.dbReader.HasRows)
             {
                 this.dbReader.Close();
                 return false;
@@ -403,7 +404,7 @@ namespace GALLEDEX.Kasse
         public List<float> getSalesReportThisWeek()
         {
             List<float> sales = new List<float>();
-            dbCommand.CommandText = "SELECT sum FROM (SELECT SUM(products.price) AS sum FROM (SELECT orderId, productId FROM paid JOIN orders ON orders.id = orderId WHERE paid.timestamp BETWEEN DATETIME('now', 'weekday 0', '-7 days') AND DATETIME('now', 'weekday 0')) JOIN products ON products.id = productId) WHERE sum NOT NULL;";
+            dbCommand.CommandText = "SELECT sum FROM (SELECT SUM(products.price) AS sum FROM (SELECT orderId, productId FROM paid JOIN orders ON orders.id = orderId WHERE paid.timestamp BETWEEN DATETIME('now', 'weekday 0', '-6 days', 'start of day') AND DATETIME('now', 'weekday 0', '+1 days', 'start of day')) JOIN products ON products.id = productId) WHERE sum NOT NULL;";
             this.DbReader = dbCommand.ExecuteReader();
             while (this.DbReader.Read())
             {
@@ -429,7 +430,7 @@ namespace GALLEDEX.Kasse
         public List<float> getSalesReportLastMonth()
         {
             List<float> sales = new List<float>();
-            dbCommand.CommandText = "SELECT sum FROM (SELECT SUM(products.price) AS sum FROM (SELECT orderId, productId FROM paid JOIN orders ON orders.id = orderId WHERE paid.timestamp BETWEEN DATETIME('now', '-1 months', 'start of month') AND DATETIME('now', '-1 months', 'start of month', '+1 months'))JOIN products ON products.id = productId) WHERE sum NOT NULL;";
+            dbCommand.CommandText = "SELECT sum FROM (SELECT SUM(products.price) AS sum FROM (SELECT orderId, productId FROM paid JOIN orders ON orders.id = orderId WHERE paid.timestamp BETWEEN DATETIME('now', 'start of month', '-1 months') AND DATETIME('now', 'start of month'))JOIN products ON products.id = productId) WHERE sum NOT NULL;";
             this.DbReader = dbCommand.ExecuteReader();
             while (this.DbReader.Read())
             {
@@ -740,7 +741,7 @@ namespace GALLEDEX.Kasse
 
         public bool removeOrder(int productId, int tableId, int userId)
         {
-            dbCommand.CommandText = "SELECT id FROM (SELECT * FROM orders WHERE productId = " + productId + " AND tableId = " + tableId + " AND userId = " + userId + ") ORDER BY timestamp DESC LIMIT 1";
+            dbCommand.CommandText = "SELECT id FROM (SELECT * FROM orders WHERE productId = " + productId + " AND tableId = " + tableId + " AND userId = " + userId + " AND id NOT IN (SELECT orderId FROM ordered)) ORDER BY timestamp DESC LIMIT 1";
             this.DbReader = dbCommand.ExecuteReader();
 
             if (!this.DbReader.HasRows)
@@ -750,7 +751,7 @@ namespace GALLEDEX.Kasse
             }
             this.dbReader.Close();
 
-            dbCommand.CommandText = "DELETE FROM orders WHERE id = (SELECT id FROM (SELECT * FROM orders WHERE productId = " + productId + " AND tableId = " + tableId + " AND userId = " + userId + ") ORDER BY timestamp DESC LIMIT 1)";
+            dbCommand.CommandText = "DELETE FROM orders WHERE id = (SELECT id FROM (SELECT * FROM orders WHERE productId = " + productId + " AND tableId = " + tableId + " AND userId = " + userId + " AND id NOT IN (SELECT orderId FROM ordered)) ORDER BY timestamp DESC LIMIT 1)";
             dbCommand.ExecuteNonQuery();
             return true;
         }

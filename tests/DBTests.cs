@@ -67,6 +67,7 @@ public class DBTests
         Assert.Equal(new[] { 9f, 2.5f }, db.getOpenTables().Select(o => o.Summe));
 
         db.order(t1);
+        Assert.False(db.removeOrder(cola, t1, 1));
         Assert.Empty(db.getOrders(t1));
         Assert.Equal(new[] { 5f, 4f }, db.getOrdered(t1).Select(i => i.Sum));
         Assert.Equal(new[] { 2.5f }, db.getOrders(t2).Select(i => i.Sum));
@@ -159,6 +160,8 @@ public class DBTests
         Assert.True(new DB().addUser(new User(0, 1, "anna", "geheim")));
         User anna = new DB().getUsers().Single(u => u.UserName == "anna");
         Assert.Equal(("geheim", 1), (anna.Password, anna.Role));
+        Assert.True(new DB().updateUser(new User(anna.UserId, 1, "anne", "geheim")));
+        Assert.False(new DB().updateUser(new User(anna.UserId, 1, "admin", "geheim")));
 
         Assert.True(new DB().removeUser(anna));
         Assert.DoesNotContain(new DB().getUsers(), u => u.UserName == "anna");
