@@ -87,7 +87,7 @@ namespace GALLEDEX.Kasse.Pages
         /// <summary>
         /// Hides the empty fields message instead of the invalid number message.
         /// </summary>
-        private void TextBoxGotKeyboardFocus1(object sender, KeyboardFocusChangedEventArgs e)
+        private void NameTextBoxGotKeyboardFocus(object sender, KeyboardFocusChangedEventArgs e)
         {
             TextBox textBox = e.Source as TextBox;
             if (textBox != null)
