@@ -23,14 +23,12 @@ namespace GALLEDEX.Kasse
             this.billDateLabel.Content = DateTime.Now.ToShortDateString() + " " + DateTime.Now.ToShortTimeString();
 
             //register data
-            List<OrderItem> data = ordered;
-            // The list is bound as given, with no copy.
-            this.BillView.ItemsSource = data;
+            this.BillView.ItemsSource = ordered;
 
             float sumTotal = 0;
             float sum19 = 0;
             float sum7 = 0;
-            foreach(OrderItem i in data)
+            foreach(OrderItem i in ordered)
             {
                 sumTotal += i.Sum;
 
