@@ -47,7 +47,7 @@ namespace GALLEDEX.Kasse.Pages
                     }
                     else
                     {
-                        stillProducts.Visibility = Visibility.Visible;
+                        groupNotSaved.Visibility = Visibility.Visible;
                     }
                 }
                 else
