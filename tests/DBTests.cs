@@ -164,7 +164,7 @@ public class DBTests
         Assert.False(new DB().updateUser(new User(anna.UserId, 1, "admin", "geheim")));
 
         Assert.True(new DB().removeUser(anna));
-        Assert.DoesNotContain(new DB().getUsers(), u => u.UserName == "anna");
+        Assert.DoesNotContain(new DB().getUsers(), u => u.UserId == anna.UserId);
     }
 
     [Fact]
